@@ -44,7 +44,7 @@ public class LevelManager : MonoBehaviour {
 		// Completion fires only when the count equals totalTasks exactly; later calls go past it
 		// and trigger nothing.
 		currentTasks ++;
-		if(currentTasks == mode[LevelSelection.currentMode].phase[LevelSelection.currentLevel].totalTasks)
+		if(currentTasks == mode[LevelSelection.currentMode].phase[selectedLevel].totalTasks)
 		{
 			// Level 2 reveals the infra-red button and level 1 the RPM slider, and each waits 8 s
 			// instead of 4 s. ActiveModeObjects turns these on from the next level onwards.

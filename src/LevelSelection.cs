@@ -50,8 +50,8 @@ public class LevelSelection : MonoBehaviour {
         lockedLevels = PlayerPrefs.GetInt("Unlocked");
         checkModeUnlock();
 
-	    // On return from gameplay the last mode and level are shown again. Level 7 and levels 12
-	    // and up are not matched, so the mode screen stays up.
+	    // On return from gameplay the last mode and level are shown again. Levels 12 and up are not
+	    // matched, so the mode screen stays up.
 	    if(UiManager.fromGP)
         {
             UiManager.fromGP = false;
@@ -60,7 +60,7 @@ public class LevelSelection : MonoBehaviour {
                 SetMode(0);
                 SetLevel(currentLevel);
             }
-            else if(currentLevel < 12 && currentLevel != 7)
+            else if(currentLevel < 12)
             {
                 SetMode(1);
                 SetLevel(currentLevel);
@@ -303,7 +303,7 @@ public class LevelSelection : MonoBehaviour {
 		}
 
 		SetObjectiveText(i);
-        CheckLevelsLocked();
         currentLevel = i;
+        CheckLevelsLocked();
     }
 }
