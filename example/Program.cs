@@ -61,7 +61,7 @@ public static class Scenes
     public static void Register()
     {
         Application.identifier = "com.example.busgame";
-        Application.companyName = "Example Games";
+        Application.companyName = "ExampleGames";
         Player.scenes["MainMenu"] = MainMenuScene;
         Player.scenes["LevelSelection"] = LevelSelectionScene;
         Player.scenes["GamePlay"] = GamePlayScene;
