@@ -39,8 +39,7 @@ public static class Program
         var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .First(m => m.Name == call[1] && m.GetParameters().Length == words.Length - 1);
         var args = method.GetParameters().Select((p, i) => Argument(p.ParameterType, words[i + 1])).ToArray();
-        try { method.Invoke(target, args); }
-        catch (TargetInvocationException e) { throw e.InnerException; }
+        method.Invoke(target, args);
         Player.Run(2 * Player.frameTime);
     }
 
