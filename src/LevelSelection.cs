@@ -108,6 +108,7 @@ public class LevelSelection : MonoBehaviour {
 
     private void SetMode(int i)
     {
+            currentMode = i;
             ModeScreen.SetActive(false);
             ModeName.GetComponent<Image>().sprite = modes[i];
             modeObjs[i].SetActive(true);

@@ -163,6 +163,7 @@ public class GameTests
             Load("LevelSelection", mode, level);
             Assert.False(UiManager.fromGP);
             AssertShown(panel, "ModeScreen");
+            Assert.Equal(panel, "modePanel" + LevelSelection.currentMode);
             Assert.Equal("Objective of level " + level, Get<LevelSelection>().objectiveTxt.text);
         }
     }
