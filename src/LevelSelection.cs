@@ -30,7 +30,7 @@ public class LevelSelection : MonoBehaviour {
     public Sprite [] levelsImgs;
     public GameObject [] modeLocksImg;
 	public GameObject [] modeObjs;
-    int lockedLevels;
+    int unlockedLevels;
 
     public bool videoflag;
 	
@@ -47,7 +47,7 @@ public class LevelSelection : MonoBehaviour {
          Time.timeScale = 1f;
 		totalModes =  levelsPerMode.Length;
         // An unset "Unlocked" reads 0, so only level 0 is open.
-        lockedLevels = PlayerPrefs.GetInt("Unlocked");
+        unlockedLevels = PlayerPrefs.GetInt("Unlocked");
         checkModeUnlock();
 
 	    // On return from gameplay the last mode and level are shown again. Levels 12 and up are not
@@ -210,13 +210,13 @@ public class LevelSelection : MonoBehaviour {
 
     void CheckLevelsLocked()
     {
-        lockedLevels = PlayerPrefs.GetInt("Unlocked");
+        unlockedLevels = PlayerPrefs.GetInt("Unlocked");
         // Levels above "Unlocked" are locked, and only the very next one offers the unlock. With
         // Unlocked = 3, levels 0 to 3 play, level 4 offers a video and 5 or higher stay locked.
-        if(currentLevel > lockedLevels)
+        if(currentLevel > unlockedLevels)
         {
             levelLockImg.SetActive(true);
-            if(currentLevel == lockedLevels + 1)
+            if(currentLevel == unlockedLevels + 1)
             {
                 unlockImg.SetActive(true);    
             }
