@@ -9,8 +9,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of shared/PLAN.md played through the example's scenes and typed taps, then the rules
-/// that the jobs rest on.
+/// Each part of the game played through the example's scenes and typed taps, then the rules that
+/// it rests on.
 /// </summary>
 public class GameTests
 {
